@@ -92,6 +92,11 @@ public class MyFuckingCam : MonoBehaviour
 
     public void newUpdate()
     {
+        if (onuse || use_super)
+        {
+            UpdateTransform();
+            return;
+        }
         // With no target, adopt easy.me.iam and skip this frame, so the camera holds still until
         // one is found.
         if (!target)
