@@ -136,7 +136,7 @@ public static class Engine
     {
         Time.deltaTime = dt;
         var scripts = Active.OfType<MonoBehaviour>().ToList();
-        foreach (var s in scripts.Where(s => !s.started).ToList())
+        foreach (var s in scripts.Where(s => !s.started))
         {
             s.started = true;
             Call(s, "Start");
