@@ -71,7 +71,6 @@ public class MyFuckingCam : MonoBehaviour
 
     void Start()
     {
-        distance = distance;
         if (use_super)
         {
             super_position = GameObject.FindGameObjectsWithTag("Weapon").ToList();
@@ -86,7 +85,7 @@ public class MyFuckingCam : MonoBehaviour
     {
         if (target != null)
         {
-            pro = easy.me.proche(super_position, target.transform.position);
+            pro = easy.me.proche(super_position, target.position);
         }
     }
 
@@ -124,7 +123,7 @@ public class MyFuckingCam : MonoBehaviour
         transform.position = target.position;
         transform.position -= currentRotation * Vector3.forward * distance;
         transform.position = new Vector3(transform.position.x, currentHeight, transform.position.z) + off;
-        transform.LookAt(target.transform.position + off_rotation);
+        transform.LookAt(target.position + off_rotation);
     }
 
     void UpdateTransform()
@@ -159,7 +158,6 @@ public class MyFuckingCam : MonoBehaviour
         currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping * Time.deltaTime);
 
         var currentRotation = Quaternion.Euler(0, currentRotationAngle, 0);
-        currentRotation *= Quaternion.identity;
         if (!use_super)
         {
             transform.position = target.position;
