@@ -30,22 +30,22 @@ public class MyMagic : MonoBehaviour
     public IEnumerator after(Terrain ter)
     {
         yield return new WaitForSeconds(0.1f);
-        List<MeshRenderer> bb = ter.gameObject.transform.GetComponentsInChildren<MeshRenderer>().ToList();
+        List<MeshRenderer> renderers = ter.transform.GetComponentsInChildren<MeshRenderer>().ToList();
         run = FindObjectOfType<RuntimeMeshBatcherController>();
         List<GameObject> work = new List<GameObject>();
-        foreach (MeshRenderer ff in bb)
+        foreach (MeshRenderer renderer in renderers)
         {
             // Only renderers whose direct parent has the Work tag are merged.
-            if (ff.transform.parent.tag == "Work")
+            if (renderer.transform.parent.tag == "Work")
             {
-                work.Add(ff.gameObject);
+                work.Add(renderer.gameObject);
             }
         }
         // With no matches, nothing is combined or attached.
         if (work.Count != 0)
         {
-            GameObject Gg = run.CombineMeshes(work.ToArray());
-            Gg.transform.SetParent(ter.transform);
+            GameObject combined = run.CombineMeshes(work.ToArray());
+            combined.transform.SetParent(ter.transform);
         }
     }
     void Start() {
