@@ -17,7 +17,7 @@ var s = Enumerable.Range(0, 6).Select(_ => horse.AddComponent<AudioSource>()).To
 (sound.walk, sound.trot, sound.galop, sound.fast, sound.crie, sound.soufle) = (s[0], s[1], s[2], s[3], s[4], s[5]);
 new GameObject("Game").AddComponent<easy>().iam = horse;
 
-Console.WriteLine("J1 footstep volumes (walk trot galop fast):");
+Console.WriteLine("footstep volumes (walk trot galop fast):");
 foreach (float speed in new[] { 0f, 0.5f, 1.5f, 2.5f, 3.5f, 6f })
 {
     animator.SetFloat("Speed", speed);
@@ -26,14 +26,14 @@ foreach (float speed in new[] { 0f, 0.5f, 1.5f, 2.5f, 3.5f, 6f })
 }
 
 new horse_meca { crie = true }.OnStateEnter(animator, default, 0);
-Console.WriteLine($"J2 state entry with crie: crie playing {sound.crie.isPlaying}, soufle playing {sound.soufle.isPlaying}");
+Console.WriteLine($"state entry with crie: crie playing {sound.crie.isPlaying}, soufle playing {sound.soufle.isPlaying}");
 
 var ui = new GameObject("Canvas").AddComponent<LinkUi>();
 ui.all = new();
 ui.masque = Enumerable.Range(0, 3).Select(g => new LinkUi.control { list = new() { new GameObject($"panel{g}") } }).ToList();
 string Shown() => string.Join(" ", ui.all.Where(g => g.activeSelf).Select(g => g.name));
 Run(1);
-Console.Write($"J3 UI after Start: [{Shown()}]");
+Console.Write($"UI after Start: [{Shown()}]");
 LinkUi.me.mask_this(0);
 Console.Write($", after mask_this(0): [{Shown()}]");
 LinkUi.me.mask_all();
@@ -49,7 +49,7 @@ for (int i = 1; i <= 120; i++)
     Run(1);
 }
 Run(300);
-Console.WriteLine($"J4 horse at {horse.transform.position} facing {horse.transform.eulerAngles.y:F0}, camera at {chase.transform.position} turned {chase.transform.eulerAngles}");
+Console.WriteLine($"horse at {horse.transform.position} facing {horse.transform.eulerAngles.y:F0}, camera at {chase.transform.position} turned {chase.transform.eulerAngles}");
 
 foreach (var (name, x) in new[] { ("Sword", 2), ("Bow", 30) })
     new GameObject(name) { tag = "Weapon" }.transform.position = horse.transform.position + new Vector3(x, 0, 0);
@@ -59,8 +59,8 @@ super.cam = new[] { 3f, 6f, 12f }.Select(d => new MyFuckingCam.supercam { distan
 Set(super, "target", horse.transform);
 ETCInput.Press("cam");
 Run(60);
-Console.WriteLine($"J5 nearest weapon: {super.pro.name}");
-Console.WriteLine($"J6 after a press of cam, preset {super.inpos} (distance {super.cam[super.inpos].distance}), camera at {super.transform.position}");
+Console.WriteLine($"nearest weapon: {super.pro.name}");
+Console.WriteLine($"after a press of cam, preset {super.inpos} (distance {super.cam[super.inpos].distance}), camera at {super.transform.position}");
 
 var terrain = new GameObject("Terrain").AddComponent<Terrain>();
 foreach (var (group, mesh) in new[] { ("Work", "House"), ("Work", "Barn"), ("Untagged", "Oak") })
@@ -73,5 +73,5 @@ new GameObject("Batcher").AddComponent<RuntimeMeshBatcherController>();
 new GameObject("Magic").AddComponent<MyMagic>();
 MapMagic.MapMagic.Generated(terrain);
 Run(10);
-Console.WriteLine("J7 meshes under the terrain: " + string.Join(", ",
+Console.WriteLine("meshes under the terrain: " + string.Join(", ",
     terrain.GetComponentsInChildren<MeshRenderer>().Select(r => $"{r.gameObject.name} in {r.transform.parent.gameObject.name}")));
