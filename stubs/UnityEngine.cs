@@ -181,8 +181,6 @@ public struct Quaternion
     public static Quaternion Euler(float x, float y, float z) =>
         new Quaternion(N.Quaternion.CreateFromYawPitchRoll(y * Mathf.Deg2Rad, x * Mathf.Deg2Rad, z * Mathf.Deg2Rad));
 
-    public static Quaternion operator *(Quaternion a, Quaternion b) => new(a.q * b.q);
-
     public static Vector3 operator *(Quaternion a, Vector3 v)
     {
         var r = N.Vector3.Transform(new N.Vector3(v.x, v.y, v.z), a.q);
